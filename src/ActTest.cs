@@ -450,7 +450,7 @@ namespace WISE_Utility
             // The file name includes a 14-digit local timestamp, so repeated backups of the same
             // device do not overwrite each other unless they fall within the same second.
             string saveFileName = "Rule_Backup(" + IP_Str + ")_" + time_str + ".zip";
-            string saveFilePath = save_path + "\\" + saveFileName; 
+            string saveFilePath = Path.Combine(save_path, saveFileName);
             string fileName = "rule";
 
             //Create folder
