@@ -162,7 +162,7 @@ namespace WISE_Utility
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(330, 262);
+            this.ClientSize = new System.Drawing.Size(330, 290);
             this.ControlBox = false;
             this.Controls.Add(this.DHCP_cb);
             this.Controls.Add(this.IP_l);

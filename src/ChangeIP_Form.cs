@@ -79,6 +79,7 @@ namespace WISE_Utility
                 return;
             }
             show_ip(ip);
+            IP_t.Text = ip;
             mainF.update_message(MESSAGE_TYPE.DATAGRID, Color.Black, Index, "IP", ip);
         }
 

@@ -60,7 +60,6 @@ namespace WISE_Utility
         protected bool login_process()
         {
             Login_PID = "";
-            MAIN_F.update_message(MESSAGE_TYPE.DATAGRID, Color.Blue, Index, "Status", Locale.GetString("Status_6"));
 
             string recv_xml = Do_Query((int)QUERY_TYPE.SET, "<LOGIN password=\"" + SecurityElement.Escape(PW) + "\"/>");
             if (recv_xml == null)

@@ -38,7 +38,6 @@ namespace WISE_Utility.LanResource
             { "Status_3", "Firmware update failed." },
             { "Status_4", "Unexpected reply: " },
             { "Status_5", "The session was ended by another login." },
-            { "Status_6", "Logging in..." },
             { "Status_7", "Login failed: wrong password." },
             { "Status_14", "Firmware update failed: the file does not fit this module." },
             { "Status_15", "Firmware update failed: the file is damaged." },
