@@ -189,7 +189,6 @@ namespace ModuleStub
                         return Reply(name, "ok", "dhcp", m.Dhcp.ToString(), "ip", m.IP, "mask", m.Mask, "gateway", m.Gateway, "dns", m.Dns, "mac", m.Mac);
                     return SetNetwork(m, cmd, out move_to);
                 case "RULE":
-                    return m.Rule ?? Reply(name, "empty");
                 case "RULE_DEBUG":
                     return m.Rule ?? Reply(name, "empty");
                 case "WEBUI":
