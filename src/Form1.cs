@@ -56,9 +56,9 @@ namespace WISE_Utility
             List<string> ips = new List<string>();
             foreach (DataGridViewRow row in Dev_Grid.Rows)
             {
-                if (!row.IsNewRow && Convert.ToString(row.Cells["IP"].Value) != "")
+                if (!row.IsNewRow && cell(row.Index, "IP") != "")
                 {
-                    ips.Add(Convert.ToString(row.Cells["IP"].Value));
+                    ips.Add(cell(row.Index, "IP"));
                 }
             }
             return ips.Count == 0 ? null : ips.ToArray();
