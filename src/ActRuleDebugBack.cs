@@ -47,7 +47,7 @@ namespace WISE_Utility
                     {
                        // ok，存檔
                         string now_ip = this.IP.Replace(":", "_");
-                        string file_name = "Debug_Rule ("+ now_ip +")_" + String.Format("{0:yyyyMMddhhmmss}", DateTime.Now);
+                        string file_name = "Debug_Rule ("+ now_ip +")_" + String.Format("{0:yyyyMMddHHmmss}", DateTime.Now);
                         System.IO.File.WriteAllText(this.save_path + "\\" + file_name, this.Debug_Rule);
                         MAIN_F.update_message(MESSAGE_TYPE.DATAGRID, Color.Blue, Index, "Status", Locale.GetString("Status_37"));
                     }
