@@ -71,13 +71,13 @@ namespace WISE_Utility
 
                         // The module is told the upload outcome with the key from login; cmd 0
                         // reports it, and success is 1 here and 0 in the failure branch.
-                        Log_CMD = "<FW cmd=\"0\" key=\"" + Login_PID + "\" success=\"1\" file=\"" + File_name + "\"/>";
+                        Log_CMD = "<FW cmd=\"0\" key=\"" + Login_PID + "\" success=\"1\" file=\"" + System.Security.SecurityElement.Escape(File_name) + "\"/>";
                     }
                     else
                     {
                         MAIN_F.update_message(MESSAGE_TYPE.DATAGRID, Color.Red, Index, "Status", LanResource.Locale.GetString("Status_22"));
 
-                        Log_CMD = "<FW cmd=\"0\" key=\"" + Login_PID + "\" success=\"0\" file=\"" + File_name + "\"/>";
+                        Log_CMD = "<FW cmd=\"0\" key=\"" + Login_PID + "\" success=\"0\" file=\"" + System.Security.SecurityElement.Escape(File_name) + "\"/>";
 
                         // On upload failure the failed result is still reported, then the session
                         // is closed and the mutex released here, because this path returns before
@@ -295,14 +295,22 @@ namespace WISE_Utility
             XmlNode Root_Node;
             string Reply_str;
 
+            int no_answer = 0;
+
             while (true)
             {
                 Return_str = Do_Query(1, Query_CMD);
 
-                // A null answer here is retried at once with no delay and no limit, unlike
-                // update_process, which gives up on null.
+                // A module that does not answer, as while it restarts, is asked again every three
+                // seconds; after six such tries the check gives up, like update_process.
                 if (Return_str == null)
                 {
+                    if (++no_answer > 6)
+                    {
+                        MAIN_F.update_message(MESSAGE_TYPE.DATAGRID, Color.Red, Index, "Status", LanResource.Locale.GetString("Status_2"));
+                        return false;
+                    }
+                    Thread.Sleep(3 * 1000);
                     continue;
                 }
 

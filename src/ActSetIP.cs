@@ -84,7 +84,11 @@ namespace WISE_Utility
                     }       
                 }
             }   
-            catch { }
+            catch (Exception e)
+            {
+                IS_OK = false;
+                MAIN_F.update_message(MESSAGE_TYPE.ALL, Color.Red, Index, "Status", Locale.GetString("Status_1") + e.Message);
+            }
 
             MAIN_F.ChangeIP_F.control_UI(true, true, true);
             if (IS_OK) { MAIN_F.ChangeIP_F.control_UI(true, true, true); }//
@@ -107,10 +111,10 @@ namespace WISE_Utility
             //<NETWORK lan="1" dhcp="0" ip="192.168.1.101" mask="255.255.255.0" gateway="192.168.1.254" dns="8.8.8.8" logout="1"/>
             string pack = "<NETWORK lan=\"" + lan_id +
                           "\" dhcp=\"" + dhcp +
-                          "\" ip=\"" + cur_ip +
-                          "\" mask=\"" + cur_mask +
-                          "\" gateway=\"" + cur_gateway +
-                          "\" dns=\"" + cur_dns +
+                          "\" ip=\"" + System.Security.SecurityElement.Escape(cur_ip) +
+                          "\" mask=\"" + System.Security.SecurityElement.Escape(cur_mask) +
+                          "\" gateway=\"" + System.Security.SecurityElement.Escape(cur_gateway) +
+                          "\" dns=\"" + System.Security.SecurityElement.Escape(cur_dns) +
                           "\" logout=\"1\" key=\"" + Login_PID + "\"/>";
              result = Do_Query(0, pack);
             if (result == null)
@@ -209,10 +213,12 @@ namespace WISE_Utility
                 httpWebRequest = WebRequest.Create(str_Host) as HttpWebRequest;
                 httpWebRequest.Method = "POST";
                 httpWebRequest.ContentLength = pwd_byte.Length;
-                Stream stream = httpWebRequest.GetRequestStream();
-                //发送请求
-                stream.Write(pwd_byte, 0, pwd_byte.Length);
-                stream.Close();
+                using (Stream stream = httpWebRequest.GetRequestStream())
+                {
+                    //发送请求
+                    stream.Write(pwd_byte, 0, pwd_byte.Length);
+                    stream.Close();
+                }
                 using (WebResponse response = httpWebRequest.GetResponse())
                 {
                     Stream resStream = response.GetResponseStream();

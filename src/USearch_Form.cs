@@ -11,8 +11,8 @@ namespace WISE_Utility
     public partial class USearch_Form : Form
     {
         /// <summary>
-        /// Started anew by each scan; button2_Click stops it if it is still running when the dialog
-        /// closes.
+        /// Started anew by each scan; stopped if it is still running when the dialog closes, by
+        /// button2_Click or by the window's close box.
         /// </summary>
         Thread Scan_Thread;
         Form1 mainF;        
@@ -24,6 +24,18 @@ namespace WISE_Utility
             InitializeComponent();
             mainF = _main;
             this.Shown += new EventHandler(USearch_Form_Shown);
+            this.FormClosing += new FormClosingEventHandler(USearch_Form_FormClosing);
+        }
+
+        /// <summary>
+        /// The close box does not pass through button2_Click, so the scan is stopped here too.
+        /// </summary>
+        void USearch_Form_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (Scan_Thread != null && Scan_Thread.IsAlive)
+            {
+                Scan_Thread.Abort();
+            }
         }
 
         /// <summary>

@@ -25,6 +25,8 @@ namespace ModuleStub
         public string Rule;
         /// <summary>The session key; empty while nobody is logged in.</summary>
         public string Key = "";
+        /// <summary>False: the module answers no firmware result check, as one that does not come back.</summary>
+        public bool AnswersCheck = true;
         public Dictionary<string, byte[]> Uploads = new Dictionary<string, byte[]>();
         internal int FwPolls, WebUIPolls;
         internal HttpListener Listener;
@@ -124,7 +126,9 @@ namespace ModuleStub
                 if (ctx.Request.Url.AbsolutePath == "/dll/upload.dll") reply = Upload(m, ctx.Request.ContentType, body.ToArray());
                 else reply = Command(m, Encoding.UTF8.GetString(body.ToArray()), out move_to);
             }
-            byte[] answer = Encoding.UTF8.GetBytes(reply);
+            // A null reply stands for a module that does not answer.
+            if (reply == null) ctx.Response.StatusCode = 503;
+            byte[] answer = Encoding.UTF8.GetBytes(reply ?? "");
             ctx.Response.ContentType = "text/xml; charset=utf-8";
             ctx.Response.OutputStream.Write(answer, 0, answer.Length);
             ctx.Response.Close();
@@ -253,6 +257,7 @@ namespace ModuleStub
                     m.Version = new StringReader(Encoding.UTF8.GetString(file)).ReadLine().Trim();
                     return Reply("FW", "ok");
                 case "2":
+                    if (!m.AnswersCheck) return null;
                     return Reply("FW", "success", "oldver", m.OldVersion, "appver", m.Version);
             }
             return Reply("FW", "error");

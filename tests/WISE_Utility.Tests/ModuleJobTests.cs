@@ -50,6 +50,22 @@ namespace WISE_Utility.Tests
         }
 
         [Fact]
+        public void Firmware_update_ends_when_the_module_no_longer_answers_its_result_check()
+        {
+            string file = Path.Combine(NewFolder(), "fw.bin");
+            File.WriteAllText(file, "2.1.0\nfirmware image");
+            using (ModuleServer modules = Modules())
+            using (Form1 main = Ui.Main("127.0.0.2"))
+            {
+                modules.Modules[0].AnswersCheck = false;
+                main.firmware_update(file);
+                Ui.PumpUntilDone(main);
+                Assert.Equal(Ui.Text("Status_2"), Ui.Cell(main, 0, "Status"));
+                Assert.Equal("2.1.0", modules.Modules[0].Version);
+            }
+        }
+
+        [Fact]
         public void Rule_backup_writes_a_zip_that_gives_back_the_rule_set_with_its_note()
         {
             string folder = NewFolder();

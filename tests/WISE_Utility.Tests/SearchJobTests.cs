@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using ModuleStub;
 using Xunit;
@@ -55,6 +57,20 @@ namespace WISE_Utility.Tests
                     Assert.Equal(0, Ui.Find<DataGridView>(dialog, "IP_Grid").Rows.Count);
                     Assert.False(Ui.Find<Button>(dialog, "button1").Enabled);
                 });
+            }
+        }
+
+        [Fact]
+        public void Search_closed_while_it_scans_stops_its_scan()
+        {
+            FieldInfo scan_thread = typeof(USearch_Form).GetField("Scan_Thread", BindingFlags.NonPublic | BindingFlags.Instance);
+            Thread scan = null;
+            using (new ModuleServer(Ui.Password, Ui.Rule, "127.0.0.2"))
+            using (Form1 main = Ui.Main())
+            {
+                Ui.InDialog<USearch_Form>(main, "Search_b", dialog => Ui.Pump(() => (scan = (Thread)scan_thread.GetValue(dialog)) != null));
+                // Left running, the scan would call back into the closed dialog when it ends.
+                Assert.True(scan.Join(1000));
             }
         }
 
