@@ -11,8 +11,8 @@ namespace WISE_Utility
     public partial class USearch_Form : Form
     {
         /// <summary>
-        /// Started anew by each scan; stopped if it is still running when the dialog closes, by
-        /// button2_Click or by the window's close box.
+        /// Started anew by each scan; stopped by USearch_Form_FormClosing if it is still running when
+        /// the dialog closes.
         /// </summary>
         Thread Scan_Thread;
         Form1 mainF;        
@@ -28,7 +28,8 @@ namespace WISE_Utility
         }
 
         /// <summary>
-        /// The close box does not pass through button2_Click, so the scan is stopped here too.
+        /// Keeps the scan thread from calling back into the dialog after it is closed, whether by
+        /// Close, Import or the window's close box.
         /// </summary>
         void USearch_Form_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -156,13 +157,6 @@ namespace WISE_Utility
 
         private void button2_Click(object sender, EventArgs e)
         {
-            if (Scan_Thread != null && Scan_Thread.IsAlive)
-            {
-                // Keeps the scan thread from calling back into the dialog after it is closed.
-                Scan_Thread.Abort();
-                Scan_Thread = null;
-            }
-
             this.Close();
         }
 
