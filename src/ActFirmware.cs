@@ -160,7 +160,7 @@ namespace WISE_Utility
         /// </summary>
         bool log_process()
         {
-            string Return_str = Do_Query(1, Log_CMD);
+            string Return_str = Do_Query((int)QUERY_TYPE.SET, Log_CMD);
 
             if (Return_str == null)
             {
@@ -210,7 +210,7 @@ namespace WISE_Utility
 
             while (true)
             {
-                Return_str = Do_Query(1, Query_CMD);
+                Return_str = Do_Query((int)QUERY_TYPE.SET, Query_CMD);
 
                 if (Return_str == null)
                 {
@@ -299,7 +299,7 @@ namespace WISE_Utility
 
             while (true)
             {
-                Return_str = Do_Query(1, Query_CMD);
+                Return_str = Do_Query((int)QUERY_TYPE.SET, Query_CMD);
 
                 // A module that does not answer, as while it restarts, is asked again every three
                 // seconds; after six such tries the check gives up, like update_process.

@@ -58,7 +58,7 @@ namespace WISE_Utility
             string result;            
             
             string pack = "<RULE key=\"" + Login_PID + "\"/>";
-            result = Do_Query(0, pack);
+            result = Do_Query((int)QUERY_TYPE.GET, pack);
             if (result == null) { return false; }
             else
             {

@@ -75,7 +75,7 @@ namespace WISE_Utility
             string result;            
             
             string pack = "<RULE_DEBUG key=\"" + Login_PID + "\"/>";
-            result = Do_Query(0, pack);
+            result = Do_Query((int)QUERY_TYPE.GET, pack);
             if (result == null)
             {
                 MAIN_F.update_message(MESSAGE_TYPE.DATAGRID, Color.Red, Index, "Status", Locale.GetString("Status_2"));                

@@ -116,7 +116,7 @@ namespace WISE_Utility
                           "\" gateway=\"" + System.Security.SecurityElement.Escape(cur_gateway) +
                           "\" dns=\"" + System.Security.SecurityElement.Escape(cur_dns) +
                           "\" logout=\"1\" key=\"" + Login_PID + "\"/>";
-             result = Do_Query(0, pack);
+             result = Do_Query((int)QUERY_TYPE.GET, pack);
             if (result == null)
             {                
                 MAIN_F.update_message(MESSAGE_TYPE.ALL, Color.Red, Index, "Status", "[LAN-" + lan_id + "] " + Locale.GetString("MSG_36"));
@@ -167,7 +167,7 @@ namespace WISE_Utility
 
                 if (i > 5) { return false; }
                 i++;
-                result = check_action(0, pack, new_ip);
+                result = check_action((int)QUERY_TYPE.GET, pack, new_ip);
                 try
                 {
                     if (result != null) { break; }
