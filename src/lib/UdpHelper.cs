@@ -49,23 +49,23 @@ namespace lib
 
             try
             {
-                int ptr = 0;
+                int ret = 0;
                 // Init runs once per process; a non-zero result leaves IsUdpInited false so the
                 // next scan tries again.
                 if (!IsUdpInited)
                 {
-                    ptr = UdpHelper.USearch_Init(0xd431);
-                    if (ptr != 0)
+                    ret = UdpHelper.USearch_Init(54321);
+                    if (ret != 0)
                     {
                         return;
                     }
                     IsUdpInited = true;
                 }
                 // The 3000 ms timeout is passed as ulong to match the native signature.
-                UdpHelper.USearch_SetOptions(0xbb8L, 0);
+                UdpHelper.USearch_SetOptions(3000UL, 0);
                 System.Threading.Thread.Sleep(100);
-                ptr = UdpHelper.USearch_BroadcastStart("255.255.255.255", 0xdf64, "LANNOTRA7188E,00\r");
-                if (ptr < 0)
+                ret = UdpHelper.USearch_BroadcastStart("255.255.255.255", 57188, "LANNOTRA7188E,00\r");
+                if (ret < 0)
                 {
                     // A failed broadcast clears the flag, so the next scan calls Init again.
                     IsUdpInited = false;
@@ -82,8 +82,8 @@ namespace lib
                     if (count < total)
                     {
                         count++;
-                        ptr = DisplayFoundModule(count);
-                        if (ptr < 0)
+                        ret = DisplayFoundModule(count);
+                        if (ret < 0)
                         {
                             // The module that could not be read is not counted, and the scan
                             // stops.
