@@ -60,12 +60,12 @@ namespace WISE_Utility
             if (UDP_Client_Index == -1) { return false; }
             
             LAN1_DHCP = UdpHelper.U_DHCP[UDP_Client_Index];
-            if (UdpHelper.U_IP[UDP_Client_Index].Length != 0) { LAN1_ip = addr_StrToByte(UdpHelper.U_IP[UDP_Client_Index].ToString()); }
-            if (UdpHelper.U_Mask[UDP_Client_Index].Length != 0) { LAN1_mask = addr_StrToByte(UdpHelper.U_Mask[UDP_Client_Index].ToString()); }
-            if (UdpHelper.U_Gateway[UDP_Client_Index].Length != 0) { LAN1_gateway = addr_StrToByte(UdpHelper.U_Gateway[UDP_Client_Index].ToString()); }
+            if (UdpHelper.U_IP[UDP_Client_Index].Length != 0) { LAN1_ip = addr_StrToByte(UdpHelper.U_IP[UDP_Client_Index]); }
+            if (UdpHelper.U_Mask[UDP_Client_Index].Length != 0) { LAN1_mask = addr_StrToByte(UdpHelper.U_Mask[UDP_Client_Index]); }
+            if (UdpHelper.U_Gateway[UDP_Client_Index].Length != 0) { LAN1_gateway = addr_StrToByte(UdpHelper.U_Gateway[UDP_Client_Index]); }
             if (UdpHelper.U_MAC[UDP_Client_Index].Length != 0) 
             {
-                LAN1_mac = UdpHelper.U_MAC[UDP_Client_Index].ToString();
+                LAN1_mac = UdpHelper.U_MAC[UDP_Client_Index];
                 LAN1_mac = LAN1_mac.Replace('-', ':').ToLower();
             }
             return true;

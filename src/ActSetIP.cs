@@ -200,8 +200,6 @@ namespace WISE_Utility
             string str_Host;
             HttpWebRequest httpWebRequest;
             string result;
-
-            string back_str;
             byte[] pwd_byte;
             
             
@@ -229,10 +227,8 @@ namespace WISE_Utility
                     response.Close();
 
                     sr = null; httpWebRequest = null;
-
-                    back_str = result;
                 }
-                return back_str;
+                return result;
             }
             catch (Exception e)
             {  Console.WriteLine("Action-Check Exception:"  +  e.Message)   ;                return null;      }

@@ -268,7 +268,7 @@ namespace WISE_Utility
             LAN1_mask = addr_StrToByte(root.Attributes["mask"].Value);
             LAN1_gateway = addr_StrToByte(root.Attributes["gateway"].Value);
             LAN1_dns = addr_StrToByte(root.Attributes["dns"].Value);
-            LAN1_mac = root.Attributes["mac"].Value.ToString();
+            LAN1_mac = root.Attributes["mac"].Value;
 
             // The MAC is normalised. For example, "00-D0-C9-AB-CD-EF" becomes "00:d0:c9:ab:cd:ef".
             // A blank MAC is left as received.

@@ -41,8 +41,7 @@ namespace WISE_Utility
                 }
                 ICryptoTransform ci = desp.CreateDecryptor();               
                 byte[] bOriginal1= ci.TransformFinalBlock(bOriginal, 0, bOriginal.Length);
-                string ok = Encoding.UTF8.GetString(bOriginal1, 0, bOriginal1.Length);
-                return  ok;
+                return Encoding.UTF8.GetString(bOriginal1, 0, bOriginal1.Length);
             }
             catch { return hexString; }
         }       
@@ -51,33 +50,28 @@ namespace WISE_Utility
         {
             string key = "KEY_HERE";
             string iv = "IV__HERE";
-            string encryptPwd = EncryptDES(encryptStr, key, iv);
-            return encryptPwd;
+            return EncryptDES(encryptStr, key, iv);
         }
 
         public static string DecryptPwd( string EnDesStr)
         {
             string key = "KEY_HERE";
             string iv = "IV__HERE";
-            string encryptPwd = DecryptDES(EnDesStr, key, iv);
-            return encryptPwd;
+            return DecryptDES(EnDesStr, key, iv);
         }
 
         public static string EncryptXML(XmlDocument src)
         {           
-            string str = src.InnerXml;
             string key = "KEY_HERE";
             string iv = "IV__HERE";
-            string encryptXML = EncryptDES(str, key, iv);
-            return encryptXML;
+            return EncryptDES(src.InnerXml, key, iv);
         }
 
         public static string DecryptStr(string EnDesStr)
         {           
             string key = "KEY_HERE";
             string iv = "IV__HERE";
-            string decryptStr = DecryptDES(EnDesStr, key, iv);
-            return decryptStr;            
+            return DecryptDES(EnDesStr, key, iv);
         }
 
         public static bool Encrypt_Rule_File(ref XmlDocument rules_xml,  String password)
