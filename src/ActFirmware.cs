@@ -43,7 +43,7 @@ namespace WISE_Utility
                 Block_M.WaitOne();
                 // A cancel requested while this action waited for the mutex ends it here, before
                 // login, with only a status message.
-                if (MAIN_F.terminte)
+                if (MAIN_F.terminate)
                 {
                     MAIN_F.update_message(MESSAGE_TYPE.DATAGRID, Color.Black, Index, "Status", LanResource.Locale.GetString("MSG_24"));
                     Block_M.ReleaseMutex();

@@ -30,7 +30,7 @@ namespace WISE_Utility
                 in_running = false;
 
                 Block_M.WaitOne();
-                if (MAIN_F.terminte)
+                if (MAIN_F.terminate)
                 {
                     MAIN_F.update_message(MESSAGE_TYPE.DATAGRID, Color.Black, Index, "Status", Locale.GetString("MSG_24"));
                     Block_M.ReleaseMutex();

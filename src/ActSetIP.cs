@@ -34,7 +34,7 @@ namespace WISE_Utility
                 in_running = false;
 
                 if (Block_M != null) { Block_M.WaitOne(); }
-                if (MAIN_F.terminte) {
+                if (MAIN_F.terminate) {
                     MAIN_F.update_message(MESSAGE_TYPE.ALL, Color.Black, Index, "Status", Locale.GetString("MSG_24"));
                     if (Block_M != null) { Block_M.ReleaseMutex(); }
                     return;
@@ -200,21 +200,21 @@ namespace WISE_Utility
             string str_Host;
             HttpWebRequest httpWebRequest;
             string result;
-            byte[] pwd_byte;
+            byte[] cmd_byte;
             
             
             try
             {
                 str_Host = "http://" + NEW_IP + "/dll/wise.dll?rand=" + DateTime.Now.Ticks.ToString();
 
-                pwd_byte = Encoding.UTF8.GetBytes(CMD);
+                cmd_byte = Encoding.UTF8.GetBytes(CMD);
                 httpWebRequest = WebRequest.Create(str_Host) as HttpWebRequest;
                 httpWebRequest.Method = "POST";
-                httpWebRequest.ContentLength = pwd_byte.Length;
+                httpWebRequest.ContentLength = cmd_byte.Length;
                 using (Stream stream = httpWebRequest.GetRequestStream())
                 {
                     //发送请求
-                    stream.Write(pwd_byte, 0, pwd_byte.Length);
+                    stream.Write(cmd_byte, 0, cmd_byte.Length);
                     stream.Close();
                 }
                 using (WebResponse response = httpWebRequest.GetResponse())

@@ -26,7 +26,7 @@ namespace WISE_Utility
                 // exactly once. The early return below releases it itself because it skips the
                 // release at the end of start.
                 Block_M.WaitOne();//block
-                if (MAIN_F.terminte)
+                if (MAIN_F.terminate)
                 {
                     MAIN_F.update_message(MESSAGE_TYPE.DATAGRID, Color.Black, Index, "Status", Locale.GetString("MSG_24"));
                     Block_M.ReleaseMutex();
@@ -186,7 +186,7 @@ namespace WISE_Utility
                 // guarded.
                 if (Block_M != null) 
                     Block_M.WaitOne();//block                
-                if (MAIN_F.terminte)
+                if (MAIN_F.terminate)
                 {
                     MAIN_F.update_message(MESSAGE_TYPE.ALL, Color.Black, Index, "Status", Locale.GetString("MSG_24"));
                     if (Block_M != null) 
@@ -334,7 +334,7 @@ namespace WISE_Utility
                 
                 in_running = false;
                 Block_M.WaitOne();//block
-                if (MAIN_F.terminte)
+                if (MAIN_F.terminate)
                 {
                     MAIN_F.update_message(MESSAGE_TYPE.DATAGRID, Color.Black, Index, "Status", Locale.GetString("MSG_24"));
                     Block_M.ReleaseMutex();

@@ -91,7 +91,7 @@ namespace WISE_Utility
 
         void run(ThreadStart job)
         {
-            mainF.terminte = false;
+            mainF.terminate = false;
             control_UI(false, false, false);
             Thread thread = new Thread(job);
             thread.IsBackground = true;

@@ -17,7 +17,7 @@ namespace WISE_Utility
         /// <summary>
         /// Set by Stop; actions still waiting for Block_M end without logging in.
         /// </summary>
-        public bool terminte = false;
+        public bool terminate = false;
         public ChangeIP_Form ChangeIP_F;
 
         Mutex Block_M = new Mutex();
@@ -93,7 +93,7 @@ namespace WISE_Utility
         void run_actions(Func<int, string, string, action_base> make)
         {
             Dev_Grid.EndEdit();
-            terminte = false;
+            terminate = false;
             foreach (DataGridViewRow row in Dev_Grid.Rows)
             {
                 if (row.IsNewRow || !Convert.ToBoolean(row.Cells["Enable"].Value)) continue;
@@ -187,7 +187,7 @@ namespace WISE_Utility
 
         private void Stop_b_Click(object sender, EventArgs e)
         {
-            terminte = true;
+            terminate = true;
         }
     }
 }
