@@ -29,10 +29,10 @@ namespace WISE_Utility
             this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.enableAllToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.disableAllToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.button1 = new System.Windows.Forms.Button();
-            this.button2 = new System.Windows.Forms.Button();
+            this.Import_b = new System.Windows.Forms.Button();
+            this.Close_b = new System.Windows.Forms.Button();
             this.update_pic = new System.Windows.Forms.PictureBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.Scan_l = new System.Windows.Forms.Label();
             this.scan_p = new System.Windows.Forms.Panel();
             this.Retry_b = new System.Windows.Forms.Button();
             this.Alarm_label = new System.Windows.Forms.Label();
@@ -133,25 +133,25 @@ namespace WISE_Utility
             this.disableAllToolStripMenuItem.Text = "Disable All";
             this.disableAllToolStripMenuItem.Click += new System.EventHandler(this.disableAllToolStripMenuItem_Click);
             // 
-            // button1
+            // Import_b
             // 
-            this.button1.Location = new System.Drawing.Point(136, 207);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(75, 23);
-            this.button1.TabIndex = 1;
-            this.button1.Text = "Import";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.Import_b.Location = new System.Drawing.Point(136, 207);
+            this.Import_b.Name = "Import_b";
+            this.Import_b.Size = new System.Drawing.Size(75, 23);
+            this.Import_b.TabIndex = 1;
+            this.Import_b.Text = "Import";
+            this.Import_b.UseVisualStyleBackColor = true;
+            this.Import_b.Click += new System.EventHandler(this.Import_b_Click);
             // 
-            // button2
+            // Close_b
             // 
-            this.button2.Location = new System.Drawing.Point(217, 207);
-            this.button2.Name = "button2";
-            this.button2.Size = new System.Drawing.Size(75, 23);
-            this.button2.TabIndex = 2;
-            this.button2.Text = "Close";
-            this.button2.UseVisualStyleBackColor = true;
-            this.button2.Click += new System.EventHandler(this.button2_Click);
+            this.Close_b.Location = new System.Drawing.Point(217, 207);
+            this.Close_b.Name = "Close_b";
+            this.Close_b.Size = new System.Drawing.Size(75, 23);
+            this.Close_b.TabIndex = 2;
+            this.Close_b.Text = "Close";
+            this.Close_b.UseVisualStyleBackColor = true;
+            this.Close_b.Click += new System.EventHandler(this.Close_b_Click);
             // 
             // update_pic
             // 
@@ -164,21 +164,21 @@ namespace WISE_Utility
             this.update_pic.TabIndex = 20;
             this.update_pic.TabStop = false;
             // 
-            // label1
+            // Scan_l
             // 
-            this.label1.AutoSize = true;
-            this.label1.Font = new System.Drawing.Font("PMingLiU", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(136)));
-            this.label1.ForeColor = System.Drawing.Color.Red;
-            this.label1.Location = new System.Drawing.Point(28, 6);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(68, 12);
-            this.label1.TabIndex = 21;
-            this.label1.Text = "Scanning...";
+            this.Scan_l.AutoSize = true;
+            this.Scan_l.Font = new System.Drawing.Font("PMingLiU", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(136)));
+            this.Scan_l.ForeColor = System.Drawing.Color.Red;
+            this.Scan_l.Location = new System.Drawing.Point(28, 6);
+            this.Scan_l.Name = "Scan_l";
+            this.Scan_l.Size = new System.Drawing.Size(68, 12);
+            this.Scan_l.TabIndex = 21;
+            this.Scan_l.Text = "Scanning...";
             // 
             // scan_p
             // 
             this.scan_p.Controls.Add(this.update_pic);
-            this.scan_p.Controls.Add(this.label1);
+            this.scan_p.Controls.Add(this.Scan_l);
             this.scan_p.Location = new System.Drawing.Point(327, 206);
             this.scan_p.Name = "scan_p";
             this.scan_p.Size = new System.Drawing.Size(102, 24);
@@ -215,10 +215,10 @@ namespace WISE_Utility
             this.ControlBox = false;
             this.Controls.Add(this.Retry_b);
             this.Controls.Add(this.Alarm_label);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.Import_b);
             this.Controls.Add(this.scan_p);
             this.Controls.Add(this.IP_Grid);
-            this.Controls.Add(this.button2);
+            this.Controls.Add(this.Close_b);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.Name = "USearch_Form";
@@ -233,10 +233,10 @@ namespace WISE_Utility
         }
 
         private System.Windows.Forms.DataGridView IP_Grid;
-        private System.Windows.Forms.Button button1;
-        private System.Windows.Forms.Button button2;
+        private System.Windows.Forms.Button Import_b;
+        private System.Windows.Forms.Button Close_b;
         private System.Windows.Forms.PictureBox update_pic;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label Scan_l;
         private System.Windows.Forms.Panel scan_p;
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
         private System.Windows.Forms.ToolStripMenuItem enableAllToolStripMenuItem;

@@ -54,7 +54,7 @@ namespace WISE_Utility
             this.scan_p.Visible = true;
             // Import, Retry and the tick-all menu stay off until fill_result decides them, so no
             // second scan thread can start while one runs.
-            this.button1.Enabled = false;
+            this.Import_b.Enabled = false;
             this.enableAllToolStripMenuItem.Enabled = false;
             this.disableAllToolStripMenuItem.Enabled = false;
             this.Retry_b.Visible = false;
@@ -101,7 +101,7 @@ namespace WISE_Utility
                     Alarm_label.Text = LanResource.Locale.GetString("UDPMSG_1");
                     Alarm_label.Visible = true;
                     Retry_b.Visible = true;
-                    button1.Enabled = false;
+                    Import_b.Enabled = false;
                     enableAllToolStripMenuItem.Enabled = false;
                     disableAllToolStripMenuItem.Enabled = false;
                     return;
@@ -139,7 +139,7 @@ namespace WISE_Utility
                 {
                     Alarm_label.Visible = false;
                 }
-                button1.Enabled = enable_import;
+                Import_b.Enabled = enable_import;
                 enableAllToolStripMenuItem.Enabled = enable_import;
                 disableAllToolStripMenuItem.Enabled = enable_import;
                 Retry_b.Visible = true;
@@ -149,13 +149,13 @@ namespace WISE_Utility
                 Alarm_label.Visible = true;
                 Alarm_label.Text = LanResource.Locale.GetString("UDPMSG_3");
                 Retry_b.Visible = true;
-                button1.Enabled = false;
+                Import_b.Enabled = false;
                 enableAllToolStripMenuItem.Enabled = false;
                 disableAllToolStripMenuItem.Enabled = false;
             }
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void Close_b_Click(object sender, EventArgs e)
         {
             this.Close();
         }
@@ -195,7 +195,7 @@ namespace WISE_Utility
             return null;
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void Import_b_Click(object sender, EventArgs e)
         {
             // ip is null when no row is ticked.
             string[] ip = get_ip_list();
@@ -229,9 +229,9 @@ namespace WISE_Utility
         public void LocaleRefresh()
         {
             this.Text = LanResource.Locale.GetString("FormUDPTitle");
-            button1.Text = LanResource.Locale.GetString("Label_UDPImport");
-            button2.Text = LanResource.Locale.GetString("Label_UDPClose");
-            label1.Text = LanResource.Locale.GetString("Label_UDPScan");
+            Import_b.Text = LanResource.Locale.GetString("Label_UDPImport");
+            Close_b.Text = LanResource.Locale.GetString("Label_UDPClose");
+            Scan_l.Text = LanResource.Locale.GetString("Label_UDPScan");
             Retry_b.Text = LanResource.Locale.GetString("Label_UDPRetry");
             IP.HeaderText = LanResource.Locale.GetString("Label_UDPItemIP");
             PMC_Name.HeaderText = LanResource.Locale.GetString("Label_UDPItemHW");

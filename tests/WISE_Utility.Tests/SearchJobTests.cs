@@ -30,7 +30,7 @@ namespace WISE_Utility.Tests
                     Assert.Equal(Ui.Text("FormUDPTitle"), dialog.Text);
                     PumpUntilScanned(dialog);
                     listed = Ui.Find<DataGridView>(dialog, "IP_Grid").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["IP"].Value).ToArray();
-                    Ui.Click(dialog, "button1");
+                    Ui.Click(dialog, "Import_b");
                 });
                 Assert.Equal(new[] { "127.0.0.3" }, listed);
                 Assert.Equal(new[] { "127.0.0.2", "127.0.0.3" }, main.get_ip_list());
@@ -46,7 +46,7 @@ namespace WISE_Utility.Tests
                 {
                     PumpUntilScanned(dialog);
                     Assert.Equal(Ui.Text("UDPMSG_1"), Ui.Find<Label>(dialog, "Alarm_label").Text);
-                    Assert.False(Ui.Find<Button>(dialog, "button1").Enabled);
+                    Assert.False(Ui.Find<Button>(dialog, "Import_b").Enabled);
 
                     using (new ModuleServer(Ui.Password, Ui.Rule, "127.0.0.2"))
                     {
@@ -55,7 +55,7 @@ namespace WISE_Utility.Tests
                     }
                     Assert.Equal(Ui.Text("UDPMSG_2"), Ui.Find<Label>(dialog, "Alarm_label").Text);
                     Assert.Equal(0, Ui.Find<DataGridView>(dialog, "IP_Grid").Rows.Count);
-                    Assert.False(Ui.Find<Button>(dialog, "button1").Enabled);
+                    Assert.False(Ui.Find<Button>(dialog, "Import_b").Enabled);
                 });
             }
         }
