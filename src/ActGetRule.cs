@@ -75,8 +75,8 @@ namespace WISE_Utility
                     }
                     else
                     {
-                        XmlNode plugin_node = Org_Rule.SelectSingleNode("RULE");
-                        string reply = plugin_node.Attributes["reply"].Value;
+                        XmlNode reply_node = Org_Rule.SelectSingleNode("RULE");
+                        string reply = reply_node.Attributes["reply"].Value;
                         if (reply == "empty") { Rule_String = "empty"; }
                         else { Rule_String = null; }
                         return false;

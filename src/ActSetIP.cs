@@ -124,10 +124,10 @@ namespace WISE_Utility
             }
 
             //更改IP  ::  OK
-            XmlDocument plugin_xml = new XmlDocument();                
-            plugin_xml.LoadXml(result);
-            XmlNode plugin_node = plugin_xml.SelectSingleNode("NETWORK");
-            string reply = plugin_node.Attributes["reply"].Value;
+            XmlDocument reply_xml = new XmlDocument();                
+            reply_xml.LoadXml(result);
+            XmlNode reply_node = reply_xml.SelectSingleNode("NETWORK");
+            string reply = reply_node.Attributes["reply"].Value;
             switch (reply)
             {
                 case "error":                    
@@ -156,7 +156,6 @@ namespace WISE_Utility
 
         bool check_process(string new_ip)
         {
-            XmlDocument plugin_xml = new XmlDocument();                
             string result;
             string pack = "<VERSION/>";
             int i = 0;
